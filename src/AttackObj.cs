@@ -24,6 +24,19 @@ public class AttackObj : MonoBehaviour
 
     GameObject target;
 
+    void Start()
+    {
+        // A chaser aims at a Gem, found as RailCannon finds one.
+        if(mtype == MovingType.Chasing)
+        {
+            Gem gem = FindObjectOfType<Gem>();
+            if(gem)
+            {
+                target = gem.gameObject;
+            }
+        }
+    }
+
     void Update()
     {
         if(mtype == MovingType.Chasing)

@@ -1,10 +1,9 @@
 using UnityEngine;
 
-public class Bomb : BaseObj
+public class Bomb : Obstacle
 {
     public enum BombType { Wave, Fragment, Ice };
     public BombType type;
-    public float hp;
 
     public GameObject explosion;
 

@@ -86,13 +86,13 @@ public class Weapon : MonoBehaviour
             }
         }
         int vc = volley ? 3 : 1;
-        // A volley is three shots at -6, 0 and +6 degrees around the y axis.
+        // A volley is three shots at -6, 0 and +6 degrees around the z axis.
         float startAngle = volley ? -6 : 0;
 
         //main
         for(int i=0; i<vc; i++)
         {
-            Quaternion rotation = Quaternion.Euler(0, startAngle + i * 6, 0);
+            Quaternion rotation = Quaternion.Euler(0, 0, startAngle + i * 6);
             Vector3 dir = rotation * shootDir;
 
             GameObject go = Instantiate(attackObject, attackPos.position, Quaternion.identity) as GameObject;
@@ -151,7 +151,7 @@ public class Weapon : MonoBehaviour
         for(int i=0; i<subInfo.Length; i++)
         {
             SubObjInfo s = subInfo[i];
-            // Sub shots rotate around z, unlike the y rotation used for the main volley.
+            // Sub shots rotate around z, as the main volley does.
             Quaternion rotation = Quaternion.Euler(0, 0, s.fireAngle);
             Vector3 dir = rotation * shootDir;
             GameObject go = Instantiate(s.attackObject, s.attackPos.position, Quaternion.identity) as GameObject;
