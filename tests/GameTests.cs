@@ -227,7 +227,7 @@ public class GameTests
         Assert.Equal((int)GameManager.instance.life, ObscuredPrefs.GetInt("level10"));
         Assert.True(ObscuredPrefs.HasKey("level11"));
         Assert.Equal(11, ObscuredPrefs.GetInt("lastStage"));
-        Assert.Equal(DataManager.instance.getStarCount(), AppAdvisory.social.LeaderboardManager.best["LEADERBOARD_ID"]);
+        Assert.Contains("LEADERBOARD_ID reported " + DataManager.instance.getStarCount() + ",", log);
     }
 
     [Fact]

@@ -9,9 +9,8 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool freezeRotation;
-        Vector3 force, torque;
+        Vector3 force, torque, angularVelocity;
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
 
         /// <summary>Applied at the next physics step, at mass 1.</summary>
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
