@@ -104,8 +104,9 @@ namespace UnityEngine
                 {
                     Collider a = all[i], b = all[j];
                     if (a is BoxCollider) (a, b) = (b, a);
+                    if (a.gameObject == b.gameObject || ignored[a.gameObject.layer, b.gameObject.layer]) continue;
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if ((ra == null && rb == null) || a.gameObject == b.gameObject || ignored[a.gameObject.layer, b.gameObject.layer]) continue;
+                    if (ra == null && rb == null) continue;
                     if (!(a is SphereCollider s) || !overlap(b, center(s), radius(s), out Vector3 normal)) continue;
                     now.Add((a, b));
                     bool trigger = a.isTrigger || b.isTrigger;
@@ -146,7 +147,6 @@ namespace UnityEngine
         /// <summary>Whether a collider meets a sphere; normal points from the collider to the sphere.</summary>
         static bool overlap(Collider c, Vector3 p, float r, out Vector3 normal)
         {
-            Vector3 closest;
             if (c is SphereCollider s)
             {
                 normal = (p - center(s)).normalized;
@@ -156,7 +156,7 @@ namespace UnityEngine
             Transform t = b.transform;
             Vector3 half = Vector3.Scale(t.lossyScale, b.size) * 0.5f, bc = t.TransformPoint(b.center);
             Vector3 l = Quaternion.Inverse(t.rotation) * (p - bc);
-            closest = bc + t.rotation * new Vector3(Math.Clamp(l.x, -half.x, half.x), Math.Clamp(l.y, -half.y, half.y), Math.Clamp(l.z, -half.z, half.z));
+            Vector3 closest = bc + t.rotation * new Vector3(Math.Clamp(l.x, -half.x, half.x), Math.Clamp(l.y, -half.y, half.y), Math.Clamp(l.z, -half.z, half.z));
             normal = (p - closest).magnitude > 1e-5f ? (p - closest).normalized : (p - bc).normalized;
             return Vector3.Distance(p, closest) < r;
         }
