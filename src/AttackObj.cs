@@ -60,7 +60,7 @@ public class AttackObj : MonoBehaviour
     {
         if(impactFX)
         {
-            GameObject fx = Instantiate(impactFX, transform.position, Quaternion.identity) as GameObject;
+            GameObject fx = Instantiate(impactFX, transform.position, Quaternion.identity);
             if(impactFXLife > 0)
             {
                 Destroy(fx, impactFXLife);

@@ -87,19 +87,19 @@ public class Control : BaseObj
         {
             // This one is not parented to the ship, because RailCannon moves itself toward the
             // ship with its own Rigidbody. The other three are children and move with the ship.
-            curSideCannon = Instantiate(railCannon, transform.position, Quaternion.identity) as GameObject;
+            curSideCannon = Instantiate(railCannon, transform.position, Quaternion.identity);
         }
         else if(sideCannon == "minecannon")
         {
-             curSideCannon = Instantiate(mineCannon, transform) as GameObject;
+             curSideCannon = Instantiate(mineCannon, transform);
         }
         else if (sideCannon == "widecannon")
         {
-             curSideCannon = Instantiate(wideCannon, transform) as GameObject;
+             curSideCannon = Instantiate(wideCannon, transform);
         }
         else if(sideCannon == "satellite")
         {
-             curSideCannon = Instantiate(satellite, transform) as GameObject;
+             curSideCannon = Instantiate(satellite, transform);
         }
     }
 

@@ -50,7 +50,7 @@ public class HudMainmenu : MonoBehaviour
     {
         // The total is re-read from storage each time, so it reflects crystals added in other
         // scenes.
-        int cry = (int)DataManager.instance.getCurCry();
+        int cry = DataManager.instance.getCurCry();
         textCry.text = cry.ToString();
     }
 

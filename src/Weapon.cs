@@ -95,7 +95,7 @@ public class Weapon : MonoBehaviour
             Quaternion rotation = Quaternion.Euler(0, 0, startAngle + i * 6);
             Vector3 dir = rotation * shootDir;
 
-            GameObject go = Instantiate(attackObject, attackPos.position, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(attackObject, attackPos.position, Quaternion.identity);
             go.layer = layer;
             // The shared Damage instance is handed to every projectile, so later changes to it
             // reach shots already in flight.
@@ -111,7 +111,7 @@ public class Weapon : MonoBehaviour
             // or less keeps the effect alive.
             if(isChild)
             {
-                GameObject fx = Instantiate(fireFX, fireFxPos) as GameObject;
+                GameObject fx = Instantiate(fireFX, fireFxPos);
                 fx.transform.localRotation = Quaternion.LookRotation(shootDir);
                 if(fireFxTime > 0)
                 {
@@ -120,7 +120,7 @@ public class Weapon : MonoBehaviour
             }
             else
             {
-                GameObject fx = Instantiate(fireFX, fireFxPos.position, Quaternion.identity) as GameObject;
+                GameObject fx = Instantiate(fireFX, fireFxPos.position, Quaternion.identity);
                 fx.transform.localRotation = Quaternion.LookRotation(shootDir);
                 if(fireFxTime > 0)
                 {
@@ -154,7 +154,7 @@ public class Weapon : MonoBehaviour
             // Sub shots rotate around z, as the main volley does.
             Quaternion rotation = Quaternion.Euler(0, 0, s.fireAngle);
             Vector3 dir = rotation * shootDir;
-            GameObject go = Instantiate(s.attackObject, s.attackPos.position, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(s.attackObject, s.attackPos.position, Quaternion.identity);
             go.layer = layer;
             // Writes into the SubObjInfo's own Damage, so the main power at fire time carries over
             // into it.
@@ -169,12 +169,12 @@ public class Weapon : MonoBehaviour
                 //fireFX
                 if(s.isChild)
                 {
-                    GameObject fx = Instantiate(s.fireFX, s.fireFxPos) as GameObject;
+                    GameObject fx = Instantiate(s.fireFX, s.fireFxPos);
                     Destroy(fx, s.fireFxTime);
                 }
                 else
                 {
-                    GameObject fx = Instantiate(s.fireFX, s.fireFxPos.position, Quaternion.identity) as GameObject;
+                    GameObject fx = Instantiate(s.fireFX, s.fireFxPos.position, Quaternion.identity);
                     Destroy(fx, s.fireFxTime);
                 }
             }
