@@ -43,7 +43,7 @@ public class GameManager : MonoBehaviour
 
         // Levels are numbered from 1 while the level array is 0-based, so level 1 loads level[0].
         int curStage = DataManager.instance.selectedLevel - 1;
-        GameObject sObj = Instantiate(level[curStage], Vector3.zero, Quaternion.identity);
+        Instantiate(level[curStage], Vector3.zero, Quaternion.identity);
 
         curGenerator = FindObjectOfType<GemGen>();
 
@@ -153,9 +153,7 @@ public class GameManager : MonoBehaviour
         // was shown.
         if (DataManager.instance.selectedLevel > 3 && !tiUnityAds.instance.show())
         {
-            int cStage = (int)DataManager.instance.selectedLevel;
-
-            if (cStage > 7) {
+            if (DataManager.instance.selectedLevel > 7) {
                 PaperPlaneTools.RateBox.Instance.Show();
             }
         }

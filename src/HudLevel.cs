@@ -33,8 +33,7 @@ public class HudLevel : MonoBehaviour
         int curStage = ObscuredPrefs.GetInt("lastStage");
         // Opens on the page of the last played stage, 8 stages per page. For example, stage 17
         // gives (17 - 1) / 8 = 2, shown as "3 / 8". With no saved stage, -1 / 8 gives 0.
-        int c = (curStage - 1) / 8;
-        curIndex = c;
+        curIndex = (curStage - 1) / 8;
         anchor.anchoredPosition = new Vector2(-1000 * curIndex, 0);
         updatePageCount();
         ani.SetTrigger("show");

@@ -40,8 +40,7 @@ public class MyBeam : MonoBehaviour
     void Update ()
     {
         float smoothVel = 0f;
-        float w = Mathf.SmoothDamp(width, 0f, ref smoothVel, 0.05f);
-        width = w;
+        width = Mathf.SmoothDamp(width, 0f, ref smoothVel, 0.05f);
         line.widthMultiplier = width;
         // The beam is removed once its width falls to 0.01 or below.
         if(width <= 0.01f)
