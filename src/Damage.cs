@@ -3,10 +3,10 @@ using UnityEngine;
 [System.Serializable]
 public class Damage
 {
-    /// <summary>
-    /// splashRadius of 0 or less means single-target damage in AttackObj.
-    /// </summary>
     public float power;
+    /// <summary>
+    /// 0 or less means single-target damage in AttackObj.
+    /// </summary>
     public float splashRadius;
     
     public AdditionalEffect addEffect;

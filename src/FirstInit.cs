@@ -50,7 +50,7 @@ public class FirstInit : MonoBehaviour
 			ObscuredPrefs.SetBool("fuck", true);
 		}
 		// Invoke finds the method by name, so renaming next breaks the scene change.
-		base.Invoke("next", 1.5f);
+		Invoke("next", 1.5f);
 	}
 
 	private void next()

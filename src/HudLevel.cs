@@ -45,7 +45,7 @@ public class HudLevel : MonoBehaviour
     }
     
     /// <summary>
-    /// Has no caller in this class; it takes no arguments, as an animation event handler would.
+    /// Called by the hide animation to turn the panel off.
     /// </summary>
     void activeFalse()
     {
